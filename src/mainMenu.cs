@@ -233,7 +233,7 @@ public class mainMenu : MonoBehaviour {
 		buttony += buttonHeight;		
 		if (GUI.Button (new Rect (20, buttony, 180, buttonHeight), "Purchase Test Consumable")) {
 			state = "purchasing";
-			
+			purchase_test1000zcoins();
 		}
 		
 		buttony += buttonHeight;		
@@ -559,7 +559,7 @@ public class mainMenu : MonoBehaviour {
 		StopCoroutine("tryConnectToPhoton");
 		
 		showingAd = true;
-		
+		AdManager.instance.showInterAd("mainmenuLoadLevel", "ChartBoost");
 	}//END LOAD LEVEL
 	
 	public void OnAdComplete_mainmenuLoadLevel () {
@@ -642,7 +642,7 @@ public class mainMenu : MonoBehaviour {
 		
 		StopCoroutine("tryConnectToPhoton");
 		showingAd = true;
-		
+		AdManager.instance.showInterAd("mainmenuExit", "ChartBoost");
 	}//end function
 	
 	public void OnAdComplete_mainmenuExit () {

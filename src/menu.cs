@@ -66,8 +66,8 @@ public class menu : Photon.MonoBehaviour
 	string currentNewGameName = string.Empty;
 	string currentGameName = string.Empty;
 	string currentDialog=string.Empty;
-	string PHPgetNewsURL = "http://www.studio-site.example/getNews.php";
-	string PHPcheckCouponURL = "http://www.studio-site.example/checkcoupon.php";
+	public string PHPgetNewsURL = "http://www.studio-site.example/getNews.php";
+	public string PHPcheckCouponURL = "http://www.studio-site.example/checkcoupon.php";
 	string newGameName = "Zombie Island";
 
 	private bool gotspec1=false;

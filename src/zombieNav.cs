@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class zombieNav : MonoBehaviour {
+	public string state="idle";
+}

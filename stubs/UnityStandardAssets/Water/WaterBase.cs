@@ -1,0 +1,17 @@
+// Stand-in for the Standard Assets water renderer: nothing is drawn, it keeps the tile being rendered.
+using UnityEngine;
+
+namespace UnityStandardAssets.Water
+{
+	public class WaterBase : MonoBehaviour
+	{
+		public Transform tile;
+		public Camera cam;
+
+		public void WaterTileBeingRendered(Transform tile, Camera cam) {
+			if (this.tile != tile || this.cam != cam) Debug.Log("WaterBase renders " + tile.name + " for camera " + cam);
+			this.tile = tile;
+			this.cam = cam;
+		}
+	}
+}

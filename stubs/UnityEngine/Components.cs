@@ -96,7 +96,7 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Vector3 d = direction.normalized;
 			float best = maxDistance;
-			foreach (GameObject go in Engine.active())
+			foreach (GameObject go in Engine.activeObjects())
 				foreach (BoxCollider box in go.GetComponents<BoxCollider>()) {
 					if (!box.enabled) continue;
 					Vector3 c = box.transform.position + box.center, h = box.size / 2;

@@ -15,12 +15,11 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		public static int frameCount;
 
-		internal static List<GameObject> active() { return objects.FindAll(go => go.activeInHierarchy); }
-		public static List<GameObject> activeObjects() { return active(); }
+		public static List<GameObject> activeObjects() { return objects.FindAll(go => go.activeInHierarchy); }
 
 		static List<MonoBehaviour> behaviours() {
 			List<MonoBehaviour> l = new List<MonoBehaviour>();
-			foreach (GameObject go in active())
+			foreach (GameObject go in activeObjects())
 				foreach (Component c in go.components) if (c is MonoBehaviour && ((MonoBehaviour)c).enabled) l.Add((MonoBehaviour)c);
 			return l;
 		}

@@ -29,7 +29,7 @@ namespace UnityEngine
 			if (go != null) go.keep = true;
 		}
 		public static Object FindObjectOfType(Type t) {
-			foreach (GameObject go in Engine.active())
+			foreach (GameObject go in Engine.activeObjects())
 				foreach (Component c in go.components)
 					if (t.IsInstanceOfType(c)) return c;
 			return null;
@@ -104,11 +104,11 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) {
-			foreach (GameObject go in Engine.active()) if (go.name == name) return go;
+			foreach (GameObject go in Engine.activeObjects()) if (go.name == name) return go;
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return Engine.active().FindAll(go => go.tag == tag).ToArray();
+			return Engine.activeObjects().FindAll(go => go.tag == tag).ToArray();
 		}
 
 		internal void destroy() {

@@ -13,7 +13,7 @@ namespace UnityEngine
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Action> nextFrame = new List<Action>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		public static int frameCount;
+		static int frameCount;
 
 		public static List<GameObject> activeObjects() { return objects.FindAll(go => go.activeInHierarchy); }
 
@@ -41,10 +41,8 @@ namespace UnityEngine
 		public static bool send(MonoBehaviour b, string name, object arg) {
 			MethodInfo m = method(b.GetType(), name);
 			if (m == null || b.destroyed) return false;
-			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : ps.Length == 1 ? new object[] { arg } : (object[])arg;
 			try {
-				object r = m.Invoke(b, args);
+				object r = m.Invoke(b, m.GetParameters().Length == 0 ? null : new object[] { arg });
 				if (r is IEnumerator) startCoroutine(b, (IEnumerator)r, name);
 			} catch (TargetInvocationException e) {
 				Debug.Log("Exception in " + b.GetType().Name + "." + name + ": " + e.InnerException);

@@ -30,6 +30,7 @@ static class Program
 		["pause"] = ("pause true|false", a => Engine.broadcast("OnApplicationPause", parse<bool>(a[1]))),
 		["focus"] = ("focus true|false", a => Engine.broadcast("OnApplicationFocus", parse<bool>(a[1]))),
 		["trigger"] = ("trigger A B", a => find(a[1]).SendMessage("OnTriggerEnter", component<Collider>(find(a[2])))),
+		["velocity"] = ("velocity OBJECT X,Y,Z", a => component<Rigidbody>(find(a[1])).velocity = parse<Vector3>(a[2])),
 		["room"] = ("room NAME PLAYERS", a => PhotonNetwork.rooms.Add(new RoomInfo { name = a[1], playerCount = parse<int>(a[2]) })),
 		["wait"] = ("wait S", a => { }),
 		["look"] = ("look", a => look()),
@@ -129,6 +130,9 @@ static class Program
 	static void look(Transform t, string indent) {
 		GameObject go = t.gameObject;
 		string s = indent + go.name;
+		if (t.position != Vector3.zero) s += " at " + t.position;
+		if (t.forward != Vector3.forward) s += " facing " + t.forward;
+		if (go.GetComponents<Renderer>().Any(x => !x.enabled)) s += " (hidden)";
 		foreach (Text x in go.GetComponents<Text>()) s += " \"" + x.text.Replace("\n", " ") + "\"";
 		foreach (InputField x in go.GetComponents<InputField>()) s += " [" + x.text + "]";
 		foreach (Button x in go.GetComponents<Button>()) s += x.interactable ? " (button)" : " (button, off)";

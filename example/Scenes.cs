@@ -174,11 +174,18 @@ public static class Scenes
 		p1.GetComponent<basicMove>().walkSpeed = 3;
 		thing("hand-machete", "Untagged", "Default", new Vector3(0.5f, 1, 0.5f), p1.transform, typeof(meleeTrigger), typeof(BoxCollider))
 			.GetComponent<BoxCollider>().isTrigger = true;
-		thing("playerID2", "Player", "player", new Vector3(10, 0, 0), null, typeof(PhotonView), typeof(BoxCollider)).GetComponent<PhotonView>().ownerId = 2;
+		GameObject p2 = thing("playerID2", "Player", "player", new Vector3(10, 0, 0), null, typeof(PhotonView), typeof(BoxCollider));
+		p2.GetComponent<PhotonView>().ownerId = 2;
+		thing("carcollider", "Untagged", "playercarcollider", new Vector3(10, 0, 0), p2.transform, typeof(BoxCollider));
 
 		GameObject z = thing("zombie1", "zombie", "zombie", new Vector3(0, 0, 10), null, typeof(ZombieProps), typeof(zombieNav), typeof(BoxCollider));
 		z.GetComponent<ZombieProps>().bloodSplatPoint = make("bloodSplatPoint", z.transform).transform;
 		z.GetComponent<ZombieProps>().bloodSplatPoint.localPosition = new Vector3(0, 1.5f, 0);
+		Transform zrd = make("zombieRD1", null).transform;
+		zrd.position = new Vector3(5, 0, 10);
+		thing("legs", "Untagged", "zombieRD", new Vector3(5, 0.5f, 10), zrd, typeof(Rigidbody), typeof(BoxCollider));
+		thing("head", "Untagged", "zombieRD", new Vector3(5, 1.5f, 10), zrd, typeof(Rigidbody), typeof(BoxCollider));
+		thing("crate", "prop-wood", "staticobjects", new Vector3(-5, 0, 10), null);
 
 		GameObject car = thing("car1", "car", "vehicles", new Vector3(-10, 0, 0), null, typeof(Rigidbody), typeof(AudioSource), typeof(AudioSource),
 			typeof(PhotonView), typeof(BoxCollider), typeof(carEffects));

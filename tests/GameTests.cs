@@ -36,19 +36,16 @@ public class GameTests : EngineTest
 	public void GunOnPlayersDriversAndCarsShowsBloodAndRegistersTheVictim() {
 		F("car1").GetComponent<PhotonView>().ownerId = 3;
 		F("car1").GetComponent<carEffects>().activate();
-		GameObject car2 = thing("car2", "car", "vehicles", null, typeof(PhotonView));
-		car2.GetComponent<PhotonView>().ownerId = 4;
-		thing("carcollider", "Untagged", "playercarcollider", car2.transform);
 		hit("gun", F("playerID1"), owner: 2);
 		Assert.False(ps("PSbloodSpurt").isPlaying);
 		Assert.Empty(PhotonView.sentToOthers);
 		Assert.Equal(1000, health(1));
-		foreach (var (victim, id) in new[] { ("playerID2", 2), ("vehicledriver", 3), ("carcollider", 4) }) {
-			Vector3 at = new Vector3(id, 1, 0);
+		foreach (var (victim, id, left) in new[] { ("playerID2", 2, 850), ("vehicledriver", 3, 850), ("carcollider", 2, 700) }) {
+			Vector3 at = new Vector3(id, 1, left);
 			hit("gun", F(victim), 150, at: at);
 			shown("PSbloodSpurt", at);
 			Assert.Equal(new object[] { at }, sent("rpc_showBloodSpurt"));
-			Assert.Equal(850, health(id));
+			Assert.Equal(left, health(id));
 		}
 	}
 
@@ -69,7 +66,7 @@ public class GameTests : EngineTest
 		hit("gun", thing("crate", "Untagged", "staticobjects", null), at: p, normal: n);
 		Assert.DoesNotContain(F("DamageMan").GetComponentsInChildren<ParticleSystem>(), x => x.isPlaying);
 		Assert.Empty(PhotonView.sentToOthers);
-		hit("gun", thing("crate", "prop-wood", "staticobjects", null), at: p, normal: n);
+		hit("gun", F("crate"), at: p, normal: n);
 		shown("PSbulletDebris", p);
 		Transform hole = F("decalBulletHole").transform;
 		Assert.Equal(p + Vector3.forward * 0.001f, hole.position);
@@ -88,13 +85,11 @@ public class GameTests : EngineTest
 		shown("PSbloodSpurtZombie", at);
 		Assert.Equal(new object[] { at }, sent("rpc_showBloodSpurtZombie"));
 		Assert.Equal(new object[] { "punchLeft", at }, sent("rpc_playSound"));
-		GameObject rd = Scenes.make("zombieRagdoll", null);
-		GameObject leg = thing("leg", "Untagged", "zombieRD", rd.transform, typeof(Rigidbody));
-		thing("head", "Untagged", "zombieRD", rd.transform, typeof(Rigidbody)).transform.position = new Vector3(0, 2, 0);
-		leg.transform.position = new Vector3(1, 0, 0);
-		hit("gun", leg, 300, at: Vector3.zero);
-		shown("PSbloodSpurtZombie", Vector3.zero);
-		Assert.Equal(new[] { new Vector3(300, 0, 0), new Vector3(0, 300, 0) }, rd.GetComponentsInChildren<Rigidbody>().Select(r => r.velocity));
+		at = new Vector3(5, 1, 10);
+		hit("gun", F("legs"), 300, at: at);
+		shown("PSbloodSpurtZombie", at);
+		Engine.frame();
+		Assert.Equal((new Vector3(5, 0.38f, 10), new Vector3(5, 1.62f, 10)), (F("legs").transform.position, F("head").transform.position));
 	}
 
 	[Fact]
@@ -266,8 +261,8 @@ public class GameTests : EngineTest
 		carEffects ce = car.GetComponent<carEffects>();
 		ce.activate();
 		car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, v);
-		car.transform.position += new Vector3(0, 0, v * Time.deltaTime);
 		Engine.frame();
+		Assert.Equal(new Vector3(-10, 0, v * Time.deltaTime), car.transform.position);
 		foreach (Transform w in new[] { ce.wheelFrontLeft, ce.wheelFrontRight, ce.wheelBackLeft, ce.wheelBackRight })
 			Assert.Equal(Quaternion.Euler(wheel, 0, 0) * Vector3.forward, w.forward);
 		Assert.Equal(v * 5, ce.leftSmoke.emissionRate, 3);

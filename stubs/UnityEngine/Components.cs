@@ -18,7 +18,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool isKinematic;
 		public float mass = 1;
-		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass; }
+		// A force over one physics step, as Unity's default ForceMode.Force.
+		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force * Time.fixedDeltaTime / mass; }
 	}
 
 	public class Renderer : Behaviour { }

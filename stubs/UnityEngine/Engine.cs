@@ -83,6 +83,9 @@ namespace UnityEngine
 			nextFrame = new List<Action>();
 			foreach (Action a in todo) a();
 			foreach (MonoBehaviour b in behaviours()) if (!b.started) { b.started = true; send(b, "Start", null); }
+			// The physics step, without forces, gravity or collisions: each free body moves by its velocity.
+			foreach (GameObject go in activeObjects())
+				foreach (Rigidbody rb in go.GetComponents<Rigidbody>()) if (!rb.isKinematic) go.transform.position += rb.velocity * Time.deltaTime;
 			foreach (MonoBehaviour b in behaviours()) send(b, "FixedUpdate", null);
 			foreach (MonoBehaviour b in behaviours()) send(b, "Update", null);
 			foreach (Coroutine c in coroutines.ToArray()) {

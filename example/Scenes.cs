@@ -181,8 +181,7 @@ public static class Scenes
 		GameObject z = thing("zombie1", "zombie", "zombie", new Vector3(0, 0, 10), null, typeof(ZombieProps), typeof(zombieNav), typeof(BoxCollider));
 		z.GetComponent<ZombieProps>().bloodSplatPoint = make("bloodSplatPoint", z.transform).transform;
 		z.GetComponent<ZombieProps>().bloodSplatPoint.localPosition = new Vector3(0, 1.5f, 0);
-		Transform zrd = make("zombieRD1", null).transform;
-		zrd.position = new Vector3(5, 0, 10);
+		Transform zrd = thing("zombieRD1", "Untagged", "Default", new Vector3(5, 0, 10), null).transform;
 		thing("legs", "Untagged", "zombieRD", new Vector3(5, 0.5f, 10), zrd, typeof(Rigidbody), typeof(BoxCollider));
 		thing("head", "Untagged", "zombieRD", new Vector3(5, 1.5f, 10), zrd, typeof(Rigidbody), typeof(BoxCollider));
 		thing("crate", "prop-wood", "staticobjects", new Vector3(-5, 0, 10), null);

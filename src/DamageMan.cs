@@ -319,7 +319,7 @@ public class DamageMan : Photon.MonoBehaviour {
 		PSbulletDebris.transform.position=pos;
 		PSbulletDebris.Play();
 		
-		this.decalBulletHole.transform.position=pos+Vector3.forward*0.001f;		
+		this.decalBulletHole.transform.position=pos+hitnormal*0.001f;		
 		// Turns the decal's up axis onto the surface normal.
 		this.decalBulletHole.transform.rotation=Quaternion.FromToRotation(Vector3.up, hitnormal);
 	}

@@ -101,9 +101,9 @@ public class DayNightMan : Photon.MonoBehaviour {
 	public void setRandomTime() {
 		int r=UnityEngine.Random.Range(0,100);
 		float t=0;
-		if(r>90) {			//10% of new days
+		if(r>95) {			//5% of new days
 			t=UnityEngine.Random.Range(19f,24f);
-		} else if(r>90) {
+		} else if(r>90) {	//5% of new days
 			t=UnityEngine.Random.Range (0f,5f);
 		} else if(r>60) {   //30% of new days
 			t=UnityEngine.Random.Range (5.5f,7f);	//sunrise

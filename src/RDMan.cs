@@ -180,11 +180,10 @@ public class RDMan : Photon.MonoBehaviour
 
         foreach (GameObject marker in aMarkers)
         {
-            // Marker and ragdoll names share an 8-character prefix, so index 8 is the first digit
-            // of the number: "playerRD3" and "playerXD3" both give "3". Returns null if no marker
-            // matches.
-            string s = marker.name.Substring(8, 1);
-            string r = rdname.Substring(8, 1);
+            // Marker and ragdoll names share an 8-character prefix, so the number starts at index
+            // 8: "playerRD13" and "playerXD13" both give "13". Returns null if no marker matches.
+            string s = marker.name.Substring(8);
+            string r = rdname.Substring(8);
             dd("got dead marker name=" + s);
 
             if (s == r)

@@ -13,7 +13,7 @@ public class basicMove : MonoBehaviour {
 	void Start () {
 		cc = GetComponent<CharacterController>();
 		playerAnimations = GetComponent<Animation>();
-		// Loop so the walk clip keeps repeating while CrossFade is called every frame.
+		// Loop so the walk clip keeps repeating while the character moves.
 		playerAnimations[walkAnimation.name].wrapMode = WrapMode.Loop;
 	}
 	
@@ -25,7 +25,11 @@ public class basicMove : MonoBehaviour {
 		// facing.
 		moveDirection = transform.TransformDirection(moveDirection);
 		moveDirection *= walkSpeed;
-		animate("walk");
+		if(moveDirection != Vector3.zero){
+			animate("walk");
+		}else{
+			playerAnimations.Stop();
+		}
 		cc.Move(moveDirection * Time.deltaTime);
 	}
 	

@@ -104,7 +104,7 @@ public class carEffects : MonoBehaviour {
 
 	public void deactivate(){
 		isActive=false;
-		LeanTween.value(gameObject,"fadeOutMotor",1f,0f,3f);
+		LeanTween.value(gameObject,"fadeOutMotor",soundMotor.volume,0f,3f);
 		leftSmoke.Stop();
 
 		setLights("off");

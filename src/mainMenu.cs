@@ -333,7 +333,7 @@ public class mainMenu : MonoBehaviour {
 		
 		GUI.Box (new Rect (10, 10, 400, 400), "Select a game");
 		
-		scrollPosition = GUI.BeginScrollView (new Rect (20,20,300,300), scrollPosition, new Rect (25, 25, 300, 300),GUIStyle.none, GUIStyle.none);
+		scrollPosition = GUI.BeginScrollView (new Rect (20,20,300,300), scrollPosition, new Rect (25, 25, 300, numrooms * 200f),GUIStyle.none, GUIStyle.none);
 		int i = 0;
 		int rw = 300;	//button width
 		float rh = 200f;	//button height
@@ -342,12 +342,12 @@ public class mainMenu : MonoBehaviour {
 			int numplayers = int.Parse(arooms[i,1]);
 			GUI.color = Color.white;
 			if(numplayers < 10){
-				if (GUI.Button (new Rect (0 + (i * rw), 20,rw,rh), arooms[i,0]+"\n"+arooms[i,1]+"/10 players")){
+				if (GUI.Button (new Rect (0, 20 + (i * rh),rw,rh), arooms[i,0]+"\n"+arooms[i,1]+"/10 players")){
 					//connect to the room
 					joinActiveGame(arooms[i,0]);
 				}
 			}else{
-				GUI.Button (new Rect (0 + (i * rw), 0,rw,rh), arooms[i,0]+" 10/10 FULL!");
+				GUI.Button (new Rect (0, 20 + (i * rh),rw,rh), arooms[i,0]+" 10/10 FULL!");
 			}
 			
 		}
@@ -608,7 +608,7 @@ public class mainMenu : MonoBehaviour {
 			//do nothing
 		}else{
 			if(aa.instance.gameMode == "MultiPlayer"){
-				state = "start";
+				state = "main menu";
 				StartCoroutine("tryConnectToPhoton");
 			}
 			

@@ -615,7 +615,7 @@ public class menu : Photon.MonoBehaviour
 			arooms[i,1] = game.playerCount.ToString();
 			arooms[i,2] = 8.ToString();
 			i++;
-			if(game.playerCount<10){
+			if(game.playerCount<8){
 				numroomsavailable++;
 			}
 		}
@@ -994,7 +994,8 @@ public class menu : Photon.MonoBehaviour
 			dd(hs_get.text);
 			string ret = hs_get.text;
 			int index = ret.IndexOf("xxx");
-			ret = ret.Substring(0,index);
+			if(index<0) index=ret.Length;
+			ret = ret.Substring(0,index).PadRight(2);
 			string successfail = ret.Substring(0,1);
 			string ctype = ret.Substring(1,1);
 			print("ret="+ret+" successfail="+successfail+" ctype="+ctype);

@@ -69,7 +69,7 @@ public class GameTests : EngineTest
 		hit("gun", F("crate"), at: p, normal: n);
 		shown("PSbulletDebris", p);
 		Transform hole = F("decalBulletHole").transform;
-		Assert.Equal(p + Vector3.forward * 0.001f, hole.position);
+		Assert.Equal(p + n * 0.001f, hole.position);
 		Assert.Equal(n, hole.up);
 		Assert.Equal(new object[] { p, n }, sent("rpc_showBulletDebris"));
 	}
@@ -225,7 +225,7 @@ public class GameTests : EngineTest
 		Assert.Equal((20f, 20f), (dn.tod, dn.m_uSkyManager.Timeline));
 		for (int i = 0; i < 200; i++) {
 			dn.setRandomTime();
-			Assert.True(dn.tod >= 5.5f && dn.tod <= 17.5f || dn.tod >= 19 && dn.tod <= 24, "time " + dn.tod);
+			Assert.True(dn.tod >= 0 && dn.tod <= 5 || dn.tod >= 5.5f && dn.tod <= 17.5f || dn.tod >= 19 && dn.tod <= 24, "time " + dn.tod);
 			Assert.Equal(dn.tod, dn.m_uSkyManager.Timeline);
 		}
 	}
@@ -292,7 +292,7 @@ public class GameTests : EngineTest
 		ce.deactivate();
 		Assert.False(ce.lights.activeSelf || ce.leftSmoke.isPlaying);
 		run(1.5f);
-		Assert.Equal(0.5f, sounds[0].volume, 2);
+		Assert.Equal(0.1f, sounds[0].volume, 2);
 		run(1.5f);
 		Assert.Equal(0f, sounds[0].volume);
 		ce.deactivate();

@@ -40,11 +40,16 @@ public class MenuTests : EngineTest
 	// mainMenu: whether the last OnGUI pass drew a control with that text.
 	static bool shows(string text) { return GUI.controls.Exists(c => c.EndsWith(") " + text)); }
 
-	// mainMenu: clicks the centre of the button with that text, then lets the next screen draw.
-	static void clickGui(string text) {
+	// mainMenu: the screen rect (x, y, width, height) of the button with that text.
+	static float[] button(string text) {
 		string c = GUI.controls.Find(s => s.StartsWith("Button ") && s.EndsWith(") " + text));
 		Assert.True(c != null, "no button " + text + " in " + string.Join(" | ", GUI.controls));
-		float[] r = Regex.Match(c, @"\(([^)]*)\)").Groups[1].Value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+		return Regex.Match(c, @"\(([^)]*)\)").Groups[1].Value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+	}
+
+	// mainMenu: clicks the centre of the button with that text, then lets the next screen draw.
+	static void clickGui(string text) {
+		float[] r = button(text);
 		Input.clickAt(r[0] + r[2] / 2, r[1] + r[3] / 2);
 		Engine.frame();
 		Engine.frame();
@@ -259,7 +264,8 @@ public class MenuTests : EngineTest
 		boot("mainmenu");
 		clickGui("Multi Player");
 		clickGui("View active games");
-		Assert.True(shows("Full 10/10 FULL!"));
+		float[] open = button("Open 3/10 players"), full = button("Full 10/10 FULL!");
+		Assert.Equal((open[0], open[1] + 200), (full[0], full[1]));
 		clickGui("Open 3/10 players");
 		Assert.Equal(new[] { "MultiPlayer", "join room", "Open" }, new[] { aa.instance.gameMode, aa.instance.photonIntent, aa.instance.photonRoomName });
 		Assert.True(shows("Siberia"));
@@ -275,6 +281,9 @@ public class MenuTests : EngineTest
 		clickGui("OK");
 		Assert.Equal(new[] { "create room", "Night Raid" }, new[] { aa.instance.photonIntent, aa.instance.photonRoomName });
 		Assert.True(shows("Siberia"));
+		PhotonNetwork.Disconnect();
+		run(0.02f);
+		Assert.True(shows("Main Menu"));
 	}
 
 	[Fact]

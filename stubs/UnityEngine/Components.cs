@@ -50,6 +50,7 @@ namespace UnityEngine
 		string playing;
 		public AnimationState this[string clip] { get { if (!states.ContainsKey(clip)) states[clip] = new AnimationState(); return states[clip]; } }
 		public void CrossFade(string clip) { playing = clip; }
+		public void Stop() { playing = null; }
 		public bool IsPlaying(string clip) { return playing == clip; }
 	}
 

@@ -26,12 +26,12 @@ public class DamageMan : Photon.MonoBehaviour {
 			
 			if( s_Instance == null )
 			{
-				s_Instance = (DamageMan)FindObjectOfType(typeof(DamageMan)) as DamageMan;
+				s_Instance = (DamageMan)FindObjectOfType(typeof(DamageMan));
 			}	
 			if( s_Instance == null )
 			{
 				var obj = new GameObject( "DamageMan" );
-				s_Instance = (DamageMan)obj.AddComponent(typeof(DamageMan)) as DamageMan;
+				s_Instance = (DamageMan)obj.AddComponent(typeof(DamageMan));
 				Debug.Log( "Could not locate an DamageMan object.  AManager was Generated Automaticly." );
 			}
 			return s_Instance;
@@ -47,7 +47,6 @@ public class DamageMan : Photon.MonoBehaviour {
 	public void hit(string weaponType,string weaponModel,int weaponPower,Vector3 pos,int ownerID,string ownerType,GameObject victimGO,Vector3 contactPoint,Vector3 hitnormal,float mag) {
 		dd("DamageMan.hit from "+ownerType+" ID "+ownerID+" hit target "+victimGO.name+" with weaponType="+weaponType+" with power="+weaponPower);
 		int victimID=0;	//could be a playerID or a zombie with no player...then victimID==0
-		int ln=victimGO.layer;
 		string lname=LayerMask.LayerToName(victimGO.layer);
 		switch(weaponType) {
 		case "gun":
@@ -69,15 +68,12 @@ public class DamageMan : Photon.MonoBehaviour {
 			case "vehicledriver":
 				dd("vehciledriver="+victimGO);
 				//victim is a vehicle driver so may need to do damge to the driver...
-				int cnum=00;
 				// The car is found by its root object's name, and the damage goes to that car's
 				// driver as a "player" victim.
-				cnum=VehicleMan.instance.getCarNumber(victimGO.transform.root.gameObject.name);
+				int cnum=VehicleMan.instance.getCarNumber(victimGO.transform.root.gameObject.name);
 				dd("carnumber="+cnum);
-				int pid__=0;
-				pid__=VehicleMan.instance.getPlayerIDdriver(cnum);
-				dd("pdiDriuver="+pid__);
-				victimID=pid__;
+				victimID=VehicleMan.instance.getPlayerIDdriver(cnum);
+				dd("pdiDriuver="+victimID);
 					dd("DamageMan.hit from "+ownerType+" ID "+ownerID+" hit player "+victimID+" with weaponType="+weaponType+" with power="+weaponPower);
 					if(ownerID==PhotonNetwork.player.ID) {
 						dd("DamageMan.hit - My attack (playerID"+ownerID+" just hit playerID "+victimID);
@@ -385,8 +381,7 @@ public class DamageMan : Photon.MonoBehaviour {
 	}
 
 	private int getPlayerDriver(GameObject col) {
-		int qq=0;
-		return qq;
+		return 0;
 		
 	}
 }

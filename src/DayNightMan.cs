@@ -36,12 +36,12 @@ public class DayNightMan : Photon.MonoBehaviour {
 			
 			if( s_Instance == null )
 			{
-				s_Instance = (DayNightMan)FindObjectOfType(typeof(DayNightMan)) as DayNightMan;
+				s_Instance = (DayNightMan)FindObjectOfType(typeof(DayNightMan));
 			}	
 			if( s_Instance == null )
 			{
 				var obj = new GameObject( "DayNightMan" );
-				s_Instance = (DayNightMan)obj.AddComponent(typeof(DayNightMan)) as DayNightMan;
+				s_Instance = (DayNightMan)obj.AddComponent(typeof(DayNightMan));
 				Debug.Log( "Could not locate an DayNightMan object.  AManager was Generated Automaticly." );
 			}
 			return s_Instance;

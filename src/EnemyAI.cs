@@ -33,13 +33,10 @@ public class EnemyAI : MonoBehaviour {
 		}
 		transform.Translate(Vector3.forward*Time.deltaTime*speed);
 		
-		Transform myTransform1 =transform;
-		Transform myTransform2=transform;
-		
 		// Two forward rays, 3 units to each side, length 2. The second ray is only cast when the
 		// first misses, so hit holds whichever one struck.
-		if(Physics.Raycast(myTransform1.position+transform.right*rayspan,transform.forward,out hit,range)
-			||Physics.Raycast(myTransform2.position-transform.right*rayspan,transform.forward,out hit,range))
+		if(Physics.Raycast(transform.position+transform.right*rayspan,transform.forward,out hit,range)
+			||Physics.Raycast(transform.position-transform.right*rayspan,transform.forward,out hit,range))
 		{
 			if(hit.collider.gameObject.CompareTag("Obstacles"))
 			{

@@ -39,8 +39,7 @@ public class FocusMan : MonoBehaviour {
 		if (!paused) // resume!
 		{
 			etime= DateTime.Now;
-			double ticks=1.1;
-			ticks= (etime-stime).TotalMilliseconds;
+			double ticks= (etime-stime).TotalMilliseconds;
 			dd("lost focus for " + ticks + " ms");
 
 			if (systemPause)

@@ -108,7 +108,7 @@ public class RDMan : Photon.MonoBehaviour
     string getRagdoll()
     {
         float timelast = 11111111;
-        GameObject palyerD2 = null;
+        GameObject oldestRD = null;
         string name = string.Empty;
 
         // The first inactive ragdoll is used at once. Otherwise the one with the smallest
@@ -131,13 +131,13 @@ public class RDMan : Photon.MonoBehaviour
                 if (t < timelast)
                 {
                     timelast = t;
-                    palyerD2 = player;
+                    oldestRD = player;
                 }
             }
         }
         //	if all are active, take the ragdoll that was activated longest ago
-        name = palyerD2.name;
-        palyerD2.GetComponent<RDscript>().lastactive = Time.time;
+        name = oldestRD.name;
+        oldestRD.GetComponent<RDscript>().lastactive = Time.time;
         return name;
     }
 

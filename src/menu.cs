@@ -613,7 +613,7 @@ public class menu : Photon.MonoBehaviour
 		foreach(RoomInfo game in PhotonNetwork.GetRoomList()) {
 			arooms[i,0] = game.name;
 			arooms[i,1] = game.playerCount.ToString();
-			arooms[i,2] = 8.ToString();
+			arooms[i,2] = "8";
 			i++;
 			if(game.playerCount<8){
 				numroomsavailable++;
@@ -1072,8 +1072,7 @@ public class menu : Photon.MonoBehaviour
 	
 	private void showPlayerClothing() {
 		String bodyitems = string.Empty;
-		List<GameObject> clothesChildren = null;
-		clothesChildren = new List<GameObject>();
+		List<GameObject> clothesChildren = new List<GameObject>();
 		Transform[] allchildren = menuplayer.transform.GetComponentsInChildren<Transform>();
 		foreach(Transform child in allchildren)
 		{
